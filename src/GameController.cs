@@ -39,13 +39,12 @@ public class GameController : MonoBehaviour
 
     private int score;
 
-    private static int level;
+    private static int level = 1;
 
     // Start is called before the first frame update
     void Start()
     {
         score = 0;
-        level = 1;
         UpdateScore();
 
         healthText.text = "Health : " + health;
