@@ -278,9 +278,10 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             parameters[name] = 1;
-            if (clips.TryGetValue(name, out playing))
+            if (clips.TryGetValue(name, out var started))
             {
-                until = Time.time + playing.length;
+                playing = started;
+                until = Time.time + started.length;
             }
         }
 
