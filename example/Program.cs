@@ -1,6 +1,5 @@
 // Does the engine's part of a Unity scene: builds the level from the real scripts and plays it from typed commands.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -9,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    static readonly Dictionary<(GameObject, GameObject), bool> contacts = new Dictionary<(GameObject, GameObject), bool>();
-
     public static void Main()
     {
         Load("Level 1");
@@ -30,7 +27,6 @@ public static class Program
     // The same level for every scene name, as its scene file would hold it.
     static void Build(string scene)
     {
-        contacts.Clear();
         var gc = Make("GameController").AddComponent<GameController>();
         var popup = Make("Popup").AddComponent<Button>();
         popup.gameObject.AddComponent<RectTransform>();
@@ -70,7 +66,7 @@ public static class Program
         Set(frog.AddComponent<FrogController>(), "jumpHeight", 4f);
 
         Engine.Step();
-        Contact(ground, feet, false);
+        Engine.Contact(ground, feet, false, true);
     }
 
     static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, float x = 0, float y = 0)
@@ -119,12 +115,6 @@ public static class Program
         return enemy;
     }
 
-    static void Contact(GameObject a, GameObject b, bool trigger)
-    {
-        contacts[(a, b)] = trigger;
-        Engine.Contact(a, b, trigger, true);
-    }
-
     // Runs one command and answers with the status line, or with what is wrong.
     public static string Run(string line)
     {
@@ -164,9 +154,9 @@ public static class Program
                 }
                 if (command != "leave")
                 {
-                    Contact(a, b, command == "touch");
+                    Engine.Contact(a, b, command == "touch", true);
                 }
-                else if (contacts.Remove((a, b), out bool trigger))
+                else if (Engine.contacts.TryGetValue((a, b), out bool trigger))
                 {
                     Engine.Contact(a, b, trigger, false);
                 }

@@ -44,7 +44,7 @@ public class PossumController : MonoBehaviour
 
     void OnCollisionStay2D(Collision2D collision)
     {
-        if (!collision.gameObject.CompareTag("Ground"))
+        if (!collision.gameObject.CompareTag("Ground") && (collision.gameObject.transform.position.x > transform.position.x) == facingRight)
         {
             Flip();
         }

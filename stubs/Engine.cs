@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         public const float fixedDeltaTime = 0.02f;
         public static readonly List<GameObject> objects = new List<GameObject>();
+        public static readonly Dictionary<(GameObject, GameObject), bool> contacts = new Dictionary<(GameObject, GameObject), bool>();
         internal static readonly List<(GameObject obj, float time)> doomed = new List<(GameObject, float)>();
         internal static readonly List<(MonoBehaviour behaviour, string method, float time, float rate)> repeats = new List<(MonoBehaviour, string, float, float)>();
         static int frame;
@@ -25,6 +26,10 @@ namespace UnityEngine
             foreach (var body in objects.Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null))
             {
                 body.transform.position += new Vector3(body.velocity.x * fixedDeltaTime, body.velocity.y * fixedDeltaTime);
+            }
+            foreach (var (a, b) in contacts.Where(c => !c.Value && !c.Key.Item1.destroyed && !c.Key.Item2.destroyed).Select(c => c.Key).ToList())
+            {
+                Contact(a, b, false, false, "Stay2D");
             }
             Phase("Update");
             Phase("LateUpdate");
@@ -46,10 +51,18 @@ namespace UnityEngine
             Time.time = ++frame * fixedDeltaTime;
         }
 
-        // Sends the start or end of a contact to both objects and to the owner of each one's Rigidbody2D.
-        public static void Contact(GameObject a, GameObject b, bool trigger, bool begin)
+        // Sends the start, end or (each step until it ends) stay of a contact to both objects and to the owner of each one's Rigidbody2D.
+        public static void Contact(GameObject a, GameObject b, bool trigger, bool begin, string stay = null)
         {
-            string message = (trigger ? "OnTrigger" : "OnCollision") + (begin ? "Enter2D" : "Exit2D");
+            if (stay == null && begin)
+            {
+                contacts[(a, b)] = trigger;
+            }
+            else if (stay == null)
+            {
+                contacts.Remove((a, b));
+            }
+            string message = (trigger ? "OnTrigger" : "OnCollision") + (stay ?? (begin ? "Enter2D" : "Exit2D"));
             foreach (var (self, other) in new[] { (a, b), (b, a) })
             {
                 var body = self.transform.GetComponentInParent<Rigidbody2D>();
@@ -74,6 +87,7 @@ namespace UnityEngine
         {
             Kill(objects.ToList());
             doomed.Clear();
+            contacts.Clear();
             repeats.Clear();
         }
 

@@ -47,7 +47,7 @@ public class GameTests
         Assert.Contains("v (0.00, 8.00)", Play("jump"));
         Assert.True(sound.isPlaying);
         sound.isPlaying = false;
-        Assert.Contains("v (0.00, 0.00)", Play("wait 2", "bump Wall Feet", "jump"));
+        Assert.Contains("v (0.00, 0.00)", Play("leave Ground Feet", "wait 2", "bump Wall Feet", "jump"));
         Assert.False(sound.isPlaying);
         Assert.Contains("v (0.00, 8.00)", Play("bump Ground Feet", "jump"));
     }
@@ -140,7 +140,7 @@ public class GameTests
         Assert.Equal(-1, body.velocity.x);
         Play("touch Possum Frog");
         Assert.Equal(1, body.velocity.x);
-        Play("bump Possum Wall");
+        Play("bump Possum Wall", "wait 2");
         Assert.Equal(-1, body.velocity.x);
     }
 
