@@ -66,7 +66,7 @@ public static class Program
         Set(frog.AddComponent<FrogController>(), "jumpHeight", 4f);
 
         Engine.Step();
-        Engine.Contact(ground, feet, false, true);
+        Engine.Contact(ground, feet, false, "Enter2D");
     }
 
     static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, float x = 0, float y = 0)
@@ -154,11 +154,11 @@ public static class Program
                 }
                 if (command != "leave")
                 {
-                    Engine.Contact(a, b, command == "touch", true);
+                    Engine.Contact(a, b, command == "touch", "Enter2D");
                 }
                 else if (Engine.contacts.TryGetValue((a, b), out bool trigger))
                 {
-                    Engine.Contact(a, b, trigger, false);
+                    Engine.Contact(a, b, trigger, "Exit2D");
                 }
                 else
                 {

@@ -29,7 +29,7 @@ namespace UnityEngine
             }
             foreach (var (a, b) in contacts.Where(c => !c.Value && !c.Key.Item1.destroyed && !c.Key.Item2.destroyed).Select(c => c.Key).ToList())
             {
-                Contact(a, b, false, false, "Stay2D");
+                Contact(a, b, false, "Stay2D");
             }
             Phase("Update");
             Phase("LateUpdate");
@@ -51,22 +51,22 @@ namespace UnityEngine
             Time.time = ++frame * fixedDeltaTime;
         }
 
-        // Sends the start, end or (each step until it ends) stay of a contact to both objects and to the owner of each one's Rigidbody2D.
-        public static void Contact(GameObject a, GameObject b, bool trigger, bool begin, string stay = null)
+        // Sends the stage of a contact (Enter2D, Stay2D each step until it ends, Exit2D) to both objects and to the owner of each one's Rigidbody2D.
+        public static void Contact(GameObject a, GameObject b, bool trigger, string stage)
         {
-            if (stay == null && begin)
+            if (stage == "Enter2D")
             {
                 contacts[(a, b)] = trigger;
             }
-            else if (stay == null)
+            else if (stage == "Exit2D")
             {
                 contacts.Remove((a, b));
             }
-            string message = (trigger ? "OnTrigger" : "OnCollision") + (stay ?? (begin ? "Enter2D" : "Exit2D"));
+            string message = (trigger ? "OnTrigger" : "OnCollision") + stage;
             foreach (var (self, other) in new[] { (a, b), (b, a) })
             {
                 var body = self.transform.GetComponentInParent<Rigidbody2D>();
-                if (!trigger && begin && body != null)
+                if (!trigger && stage == "Enter2D" && body != null)
                 {
                     body.velocity = new Vector2(body.velocity.x, 0);
                 }
