@@ -49,10 +49,10 @@ public class GameController : MonoBehaviour
 
         healthText.text = "Health : " + health;
 
-        mainText.GetComponent<Text>().enabled = false;
-        bRestart.GetComponent<Button>().gameObject.SetActive(false);
-        bNext.GetComponent<Button>().gameObject.SetActive(false);
-        popupText.GetComponent<Button>().gameObject.SetActive(false);
+        mainText.enabled = false;
+        bRestart.gameObject.SetActive(false);
+        bNext.gameObject.SetActive(false);
+        popupText.gameObject.SetActive(false);
         backgroundMusic.gameObject.SetActive(true);
         gameOverSound.gameObject.SetActive(false);
     }
@@ -97,22 +97,22 @@ public class GameController : MonoBehaviour
         popSound.Play();
         backgroundMusic.gameObject.SetActive(false);
         gameOverSound.gameObject.SetActive(true);
-        popupText.GetComponent<Button>().gameObject.SetActive(false);
-        mainText.GetComponent<Text>().enabled = true;
-        mainText.GetComponent<Text>().text = "Game Over";
+        popupText.gameObject.SetActive(false);
+        mainText.enabled = true;
+        mainText.text = "Game Over";
         Destroy(player.gameObject);
-        Instantiate(enemyKilled, player.gameObject.transform.position, player.gameObject.transform.rotation);
-        bRestart.GetComponent<Button>().gameObject.SetActive(true);
+        Instantiate(enemyKilled, player.transform.position, player.transform.rotation);
+        bRestart.gameObject.SetActive(true);
     }
 
     public void LevelComplete()
     {
         completeSound.Play();
-        popupText.GetComponent<Button>().gameObject.SetActive(false);
-        mainText.GetComponent<Text>().enabled = true;
-        mainText.GetComponent<Text>().text = "Level Complete!";
-        player.GetComponent<Player>().LevelComplete();
-        bNext.GetComponent<Button>().gameObject.SetActive(true);
+        popupText.gameObject.SetActive(false);
+        mainText.enabled = true;
+        mainText.text = "Level Complete!";
+        player.LevelComplete();
+        bNext.gameObject.SetActive(true);
     }
 
     private void UpdateScore()
@@ -154,6 +154,6 @@ public class GameController : MonoBehaviour
     {
         level += 1;
         Debug.Log(level);
-        SceneManager.LoadScene("Level " + level.ToString());
+        SceneManager.LoadScene("Level " + level);
     }
 }
